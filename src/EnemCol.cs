@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnemCol : MonoBehaviour
+{
+    public int enCol;
+}
