@@ -42,14 +42,13 @@ public class GunTests : Scene
 		Assert.Equal((1f, 0f, 20f), (velocity.x, velocity.y, velocity.z));
 		Assert.True(gun.lightFlash.enabled && gun.muzzleFlash.enabled && gun.GetComponentInChildren(typeof(ParticleEmitter)) is ParticleEmitter { emit: true });
 		Assert.Equal(1, Count("Instantiate Hull"));
-		Assert.Equal(1, Count("sound near"));
 		Frames(4, "Fire1");
 		Assert.False(gun.lightFlash.enabled || gun.muzzleFlash.enabled);
 		Assert.Equal(1, Count("Instantiate Bullet"));
 		Camera.main.transform.position = new Vector3(0, 0, 10);
 		Frames(3, "Fire1");
 		Assert.Equal(2, Count("Instantiate Bullet"));
-		Assert.Equal(1, Count("sound far"));
+		Assert.Equal((1, 1), (Count("sound near"), Count("sound far")));
 	}
 
 	[Theory]
