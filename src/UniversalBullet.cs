@@ -227,9 +227,8 @@ public class UniversalBullet : MonoBehaviour {
 		asource.minDistance = audioMinDistance;
 		asource.pitch = Random.Range(pitchMin, pitchMax);
 		asource.Play();
-		// The temporary object is destroyed after the clip's length. This length is not adjusted
-		// for pitch, so a lowered pitch can cut off the end of the sound.
-		GameObject.Destroy(g, clip.length);
+		// The temporary object is destroyed once the clip has played at its pitch.
+		GameObject.Destroy(g, clip.length / asource.pitch);
 		return asource;
 	}
 	public virtual void  StopEmit (){

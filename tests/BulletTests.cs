@@ -16,7 +16,7 @@ public class BulletTests : Scene
 		bullet.bulletLayerMask = ~(1 << 2);
 		bullet.explosion = new GameObject("Explosion").Prefab();
 		bullet.bulletGlassHole = new[] { new GameObject("Glass Hole").Prefab() };
-		bullet.bulletGlassSound = new[] { new AudioClip { name = "glass" } };
+		bullet.bulletGlassSound = new[] { new AudioClip { name = "glass", length = 0.1f } };
 		bullet.bulletFleshImpact = new[] { new GameObject("Flesh Impact").Prefab() };
 		bullet.bulletFleshSplat = new[] { new GameObject("Splat").Prefab() };
 		return bullet;
@@ -28,6 +28,7 @@ public class BulletTests : Scene
 		GameObject glass = Box("Glass", 2, new Vector3(4, 4, 0.1f));
 		Rigidbody enemy = Box("Enemy", 4, new Vector3(1, 2, 1)).AddComponent<Rigidbody>();
 		UniversalBullet bullet = Shoot(new Vector3(0, 0, 20));
+		bullet.pitchMin = bullet.pitchMax = 0.25f;
 		Frames(15);
 		Assert.Equal(1, Count("message ApplyDamage 20 to Glass"));
 		Assert.Equal(1, Count("sound glass"));
@@ -38,6 +39,9 @@ public class BulletTests : Scene
 		Assert.Equal(10, enemy.velocity.z);
 		Assert.Equal("Instantiate Explosion at (0, 0, 3)", Engine.log.Find(l => l.StartsWith("Instantiate Explosion")));
 		Assert.False(bullet);
+		Assert.Equal(0, Count("Destroy One shot audio"));
+		Frames(15);
+		Assert.Equal(1, Count("Destroy One shot audio"));
 	}
 
 	[Fact]

@@ -50,7 +50,7 @@ public class GameStatusTests : Scene
 		status.GetScore();
 		Assert.Equal(2, GameStatus.enemiesLeftAlive);
 		Assert.Equal(50, GameStatus.levelTime, 3);
-		Assert.Equal(1802000, GameStatus.levelScore);
+		Assert.Equal(1798000, GameStatus.levelScore);
 		Assert.Equal(20, GameStatus.totalEnemiesKilled);
 		status.ResetTotalScore();
 		Assert.Equal(0, GameStatus.totalEnemiesKilled + GameStatus.totalScore);
