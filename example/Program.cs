@@ -57,8 +57,9 @@ Application.onLevelLoaded = level =>
 	Box("Enemy", new Vector3(0.3f, 0.5f, 10), new Vector3(1, 2, 1));
 
 	GameObject pause = new GameObject("Pause");
-	pause.AddComponent<Pause>().enemyCollection = pause.AddComponent<EnemCol>();
-	((EnemCol)pause.GetComponent(typeof(EnemCol))).enCol = 3;
+	EnemCol enemies = pause.AddComponent<EnemCol>();
+	enemies.enCol = 3;
+	pause.AddComponent<Pause>().enemyCollection = enemies;
 	player.AddComponent<Trigger>().gun = gun;
 };
 
