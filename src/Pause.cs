@@ -32,11 +32,11 @@ public bool pause;
             if (pause == true) {
                 // Setting timeScale to 0 freezes FixedUpdate and timed Invokes, but OnGUI keeps
                 // running, so key presses still register.
-                Time.timeScale = (float )0;
+                Time.timeScale = 0;
                 GUI.Label (new Rect(Screen.width / 2, Screen.height / 2, 500f, 50f), "Press E to Continue");
                 
                 if (Input.GetKeyDown(KeyCode.E)) {
-                    Time.timeScale = (float )1;
+                    Time.timeScale = 1;
                     pause = false;
                     }
                     
@@ -46,7 +46,7 @@ public bool pause;
                     if (Input.GetKeyDown(KeyCode.R)) {
                         // timeScale is restored before the scene reloads; otherwise the reloaded
                         // scene would start frozen.
-                        Time.timeScale = (float )1;
+                        Time.timeScale = 1;
                         pause = false;
                         Application.LoadLevel(Application.loadedLevel);
                         }
@@ -57,7 +57,7 @@ public bool pause;
                         if (Input.GetKeyDown(KeyCode.T)) {
                         // Saves the enemy collection value under the key "en" before quitting.
                         PlayerPrefs.SetInt("en", enemyCollection.enCol);
-                            Time.timeScale = (float )1;
+                            Time.timeScale = 1;
                             pause = false;
                          
 							Application.Quit();
