@@ -48,7 +48,7 @@ public class UniversalBullet : MonoBehaviour {
 	Vector3 previousPosition;
 	Rigidbody myRigidbody;
 	bool hasHit = false;
-	int ricoshetCounter = 0;
+	int ricochetCounter = 0;
 	int glassCounter = 0;
 	public virtual void  Start (){
 		emitter = (ParticleEmitter)this.GetComponentInChildren(typeof(ParticleEmitter));
@@ -73,7 +73,7 @@ public class UniversalBullet : MonoBehaviour {
 		if ((previousPosition - myRigidbody.position).sqrMagnitude > sqrMinimumExtent) {
 			Vector3 movementThisStep = myRigidbody.position - previousPosition;
 			float movementMag = movementThisStep.magnitude;
-			RaycastHit hitInfo = new RaycastHit();
+			RaycastHit hitInfo;
 			if (Physics.Raycast	 (previousPosition, movementThisStep, out hitInfo, movementMag, bulletLayerMask.value)) {
 				Quaternion hitRotation = Quaternion.FromToRotation(Vector3.up, hitInfo.normal);
 				if (hitInfo.transform.tag == "Glass" || hitInfo.transform.tag == "Water") {
@@ -154,7 +154,7 @@ public class UniversalBullet : MonoBehaviour {
 						// A ricochet needs the flight direction to be more than 45 degrees from
 						// the reversed normal, which means a glancing hit. It then happens with
 						// 50% chance, and at most four times because of the <= 3 check.
-						if (ricochets && ricoshetCounter <= 3 && Vector3.Angle(myRigidbody.velocity, -hitInfo.normal) > 45 && Random.value < 0.5f) {
+						if (ricochets && ricochetCounter <= 3 && Vector3.Angle(myRigidbody.velocity, -hitInfo.normal) > 45 && Random.value < 0.5f) {
 							myRigidbody.velocity = Vector3.Reflect(myRigidbody.velocity, -hitInfo.normal);
 							Vector3 reflectedVelocity = myRigidbody.velocity;
 							// Only the world z component of the reflected velocity is scaled by
@@ -163,7 +163,7 @@ public class UniversalBullet : MonoBehaviour {
 							myRigidbody.velocity = reflectedVelocity;
 							// Each ricochet halves the damage, so 20 becomes 10 and then 5.
 							damage = damage * 0.5f;
-							ricoshetCounter++;
+							ricochetCounter++;
 						} else {
 							hasHit = true;
 						}
