@@ -33,8 +33,8 @@ public class UniversalGun : MonoBehaviour {
 	public float inaccuracyIncreaseOverTime = 0.03f;
 	public float maximumInaccuracy = 2.0f;
 	public float triggerTime;
-	Rigidbody r;
-	CharacterController c;
+	Rigidbody carrierRigidbody;
+	CharacterController carrierController;
 	int count;
 	int bulletsLeft;
 	float nextFireTime;
@@ -48,8 +48,8 @@ public class UniversalGun : MonoBehaviour {
 	float vol;
 	
 	public virtual void  Start (){
-		r = (Rigidbody)transform.root.GetComponentInChildren(typeof(Rigidbody));
-		c = (CharacterController)transform.root.GetComponentInChildren(typeof(CharacterController));
+		carrierRigidbody = (Rigidbody)transform.root.GetComponentInChildren(typeof(Rigidbody));
+		carrierController = (CharacterController)transform.root.GetComponentInChildren(typeof(CharacterController));
 		currentRotation = transform.localRotation ;
 		bulletsLeft = startBullets;
 		triggerTime = baseInaccuracy;
@@ -144,16 +144,16 @@ if (Screen.lockCursor && Input.GetButtonUp("Fire1")) {
 	public virtual void  FireOneShot (){
 		for (int i = 0; i < bullet.Length; i++) {
 			if (bullet[i] != null) {
-				// Kicks the muzzle by up to half of triggerTime on each axis before spawning. Line
-				// 362 restores the rotation, so the deviation does not build up from shot to shot.
+				// Kicks the muzzle by up to half of triggerTime on each axis before spawning. The
+				// rotation is restored after the spawn, so the deviation does not build up.
 				transform.Rotate(Random.Range(-0.5f, 0.5f) * triggerTime, Random.Range(-0.5f, 0.5f) * triggerTime, 0);
 				Rigidbody instantiatedProjectile = (Rigidbody)Instantiate(bullet[i], transform.position, transform.rotation);
 				// The bullet inherits the carrier's velocity, so shots fired while moving travel
 				// relative to the shooter.
-				if (r != null)
-					instantiatedProjectile.velocity = r.GetPointVelocity(transform.position) + transform.TransformDirection(0, 0, bulletSpeed);
-				else if (c != null)
-					instantiatedProjectile.velocity = c.velocity + transform.TransformDirection(0, 0, bulletSpeed);
+				if (carrierRigidbody != null)
+					instantiatedProjectile.velocity = carrierRigidbody.GetPointVelocity(transform.position) + transform.TransformDirection(0, 0, bulletSpeed);
+				else if (carrierController != null)
+					instantiatedProjectile.velocity = carrierController.velocity + transform.TransformDirection(0, 0, bulletSpeed);
 				else
 					instantiatedProjectile.velocity = transform.TransformDirection(0, 0, bulletSpeed);
 				// Stops the shooter's own collider from stopping the bullet or the shell at spawn.
@@ -163,10 +163,10 @@ if (Screen.lockCursor && Input.GetButtonUp("Fire1")) {
 		}
 		if (emptyHull != null) {
 			Rigidbody instantiatedProjectile = (Rigidbody)Instantiate(emptyHull, throwPos.position, throwPos.rotation);
-			if (r != null)
-				instantiatedProjectile.velocity = r.GetPointVelocity(throwPos.position) + throwPos.TransformDirection(0, 0, Random.Range(0.9f, 1.1f) * hullSpeed);
-			else if (c != null)
-				instantiatedProjectile.velocity = c.velocity + throwPos.TransformDirection(0, 0, Random.Range(0.9f, 1.1f) * hullSpeed);
+			if (carrierRigidbody != null)
+				instantiatedProjectile.velocity = carrierRigidbody.GetPointVelocity(throwPos.position) + throwPos.TransformDirection(0, 0, Random.Range(0.9f, 1.1f) * hullSpeed);
+			else if (carrierController != null)
+				instantiatedProjectile.velocity = carrierController.velocity + throwPos.TransformDirection(0, 0, Random.Range(0.9f, 1.1f) * hullSpeed);
 			else
 				instantiatedProjectile.velocity = throwPos.TransformDirection(0, 0, Random.Range(0.9f, 1.1f) * hullSpeed);
 			instantiatedProjectile.maxAngularVelocity = hullTorque * 1.5f;
