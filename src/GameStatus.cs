@@ -125,13 +125,12 @@ public class GameStatus : MonoBehaviour
 
     public void GetScore()
     {
-        // enemiesLeftAlive / 1 is integer division by one, so it leaves the count unchanged.
         // Example: 10 killed, 2 alive, 1 death, 50 s gives round(100000*(1000-100-1)/50) =
         // 1798000. Calling this right after ResetScore makes levelTime zero and the score infinite
         // or NaN.
         enemiesLeftAlive = enemiesOnLevel - enemiesKilled;
         levelTime = Time.time-timeOnLevelStart;
-        levelScore = Mathf.Round(100000*(100*(enemiesKilled) - 50 * (enemiesLeftAlive / 1) - playerDeaths) / levelTime);
+        levelScore = Mathf.Round(100000*(100*enemiesKilled - 50*enemiesLeftAlive - playerDeaths) / levelTime);
 
         // Each call adds the level into the totals again, so call it once per level, before
         // ResetScore.
